@@ -338,7 +338,8 @@ public enum DatumType : Int16
     cs_DTCTYP_10PARM = 29,
     cs_DTCTYP_EOV = 30,
     cs_DTCTYP_BAHRAIN = 31,
-    cs_DTCTYP_CZECH = 32
+    cs_DTCTYP_CZECH = 32,
+    GeographicAlt = 33
 }
 
 /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace CSMap
 {
@@ -21,6 +22,7 @@ namespace CSMap
             }
 
             _pointer = pointer;
+            _internalDef = Marshal.PtrToStructure<cs_Csdef>(_pointer);
         }
 
         #region Properties 

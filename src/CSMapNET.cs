@@ -135,10 +135,9 @@ namespace CSMap
                         CSMapExports.SystemDescByIdx(groupName, sysIndex, sysDesc, 50);
                         systems.Add(new SystemEntry(sysKeyName.ToString(0, sysKeyName.Length), sysDesc.ToString(0, sysDesc.Length)));
                     }
-                    // Dictionary.Add throws on a duplicate name, so running this a second time
-                    // without clearing Groups throws at the first group. GroupEntry also throws
-                    // when a group description comes back empty.
-                    Groups.Add(keyName, new GroupEntry(keyName, description, systems));
+                    // A repeated call replaces each group's entry, so Groups shows the systems
+                    // defined since. GroupEntry throws when a group description comes back empty.
+                    Groups[keyName] = new GroupEntry(keyName, description, systems);
                 }
             }
             // Success means at least one group is present, whether it came from this call or an
@@ -489,9 +488,10 @@ namespace CSMap
             if (returnValue == CSMapResult.Valid)
             {
 
-                // The limits check uses the second system whatever the direction. The handle is
-                // freed afterwards, and CSFree does nothing with zero.
-                var coor_sys2_handle = CSLoc(szHorzSys2);
+                // The result is checked against the limits of the system it is in: the second
+                // system forward, the first in reverse. The handle is freed afterwards, and CSFree
+                // does nothing with zero.
+                var coor_sys2_handle = CSLoc(bForward ? szHorzSys2 : szHorzSys1);
 
                 if (coor_sys2_handle != IntPtr.Zero)
                     if (!CheckCoordSysLimits(coor_sys2_handle, XYZ))
@@ -781,8 +781,10 @@ namespace CSMap
         /// <param name="param">pointer to a Csprm structure</param>
         public static int To84_via_From_cs_Csprm(nint param)
         {
-            // This call runs outside the lock.
-            return CSMapExports.To84_via_From_cs_Csprm(param);
+            lock (_csmapLock)
+            {
+                return CSMapExports.To84_via_From_cs_Csprm(param);
+            }
         }
 
         /// <summary>
