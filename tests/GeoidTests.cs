@@ -20,6 +20,9 @@ public class GeoidTests
 
             Assert.True(CSMapNET.TestGeoid(geoid, 37, -122));
             Assert.False(CSMapNET.TestGeoid(geoid, 95, 0));
+            Assert.Equal(CSMapError.cs_GEOID_NO_DATA, CSMapNET.ErrNum());
+            Assert.NotEqual(0, CSMapNET.ErrNum2());
+            Assert.NotEqual("", CSMapNET.ErrMsg2());
         }
         finally
         {
