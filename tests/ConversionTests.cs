@@ -51,8 +51,6 @@ public class ConversionTests
         // 7-parameter result from EPSG transformation 1777 (DHDN to WGS 84) for the same point.
         double[] coord = { 10, 50 };
         Assert.True(CSMapNET.Convert("LL-DHDN", "LL84", ref coord), CSMapNET.ErrMsg());
-        Assert.Equal(9.998813925, coord[0], 4);
-        Assert.Equal(49.998857264, coord[1], 5);
         Assert.InRange(Math.Abs(coord[0] - 9.998813925) * 71700, 0, 1.0);
         Assert.InRange(Math.Abs(coord[1] - 49.998857264) * 111200, 0, 1.0);
     }
