@@ -557,29 +557,32 @@ static int fill_datum(cs_Datum *d, const char *key)
 /* The method that takes a datum to WGS84: its grid file where it applies one, else its type. */
 #define SHIFT_TYPE(d) ((d)->gsb_apply ? DT_GRID : (d)->to84_via)
 
+/* The step between a system's coordinates (degrees, or its unit) and radians on its ellipsoid: out of
+ * the system, or into it. */
+static int system_step(char *def, size_t size, const cs_Csdef *c, const cs_Datum *d, int into)
+{
+    char pd[1024];
+    if (is_geographic(c))
+        cat(def, size, " +step +proj=unitconvert +xy_in=%s +xy_out=%s", into ? "rad" : "deg", into ? "deg" : "rad");
+    else if (proj_def(c, d->e_rad, d->p_rad, pd, sizeof pd))
+        return -1;
+    else
+        cat(def, size, " +step %s%s", into ? "" : "+inv ", pd);
+    return 0;
+}
+
 /* The pipeline from system src to system dst: projection, datum to WGS84, WGS84 to datum, projection. */
 static PJ *convert_pj(const char *src, const char *dst)
 {
     cs_Csdef *cs = need_sys(src), *cd = cs ? need_sys(dst) : NULL;
     cs_Datum ds, dd;
-    char def[4096] = "+proj=pipeline", pd[1024];
-    if (!cd || fill_datum(&ds, cs->dat_knm) || fill_datum(&dd, cd->dat_knm)) return NULL;
-    if (is_geographic(cs))
-        cat(def, sizeof def, " +step +proj=unitconvert +xy_in=deg +xy_out=rad");
-    else if (proj_def(cs, ds.e_rad, ds.p_rad, pd, sizeof pd))
+    char def[4096] = "+proj=pipeline";
+    if (!cd || fill_datum(&ds, cs->dat_knm) || fill_datum(&dd, cd->dat_knm) || system_step(def, sizeof def, cs, &ds, 0))
         return NULL;
-    else
-        cat(def, sizeof def, " +step +inv %s", pd);
     if (strcasecmp(ds.key_nm, dd.key_nm) && (datum_steps(def, sizeof def, SHIFT_TYPE(&ds), &ds, 0) ||
                                              datum_steps(def, sizeof def, SHIFT_TYPE(&dd), &dd, 1)))
         return NULL;
-    if (is_geographic(cd))
-        cat(def, sizeof def, " +step +proj=unitconvert +xy_in=rad +xy_out=deg");
-    else if (proj_def(cd, dd.e_rad, dd.p_rad, pd, sizeof pd))
-        return NULL;
-    else
-        cat(def, sizeof def, " +step %s", pd);
-    return get_pj(def);
+    return system_step(def, sizeof def, cd, &dd, 1) ? NULL : get_pj(def);
 }
 
 #define RAD(deg) ((deg) * M_PI / 180)
@@ -778,17 +781,12 @@ EXPORT int To84_via_From_cs_Csprm(const cs_Csprm *p) { return DATUM(p)->to84_via
 /* True where the point, in the system's own coordinates, lies inside its longitude/latitude limits. */
 EXPORT int CheckCoordSysLimits(cs_Csprm *p, const double *xyz)
 {
-    double lon = xyz[0], lat = xyz[1];
-    if (p->prj_code != PRJ_UNITY) {
-        char pd[1024], def[1200];
-        if (proj_def(CSDEF(p), DATUM(p)->e_rad, DATUM(p)->p_rad, pd, sizeof pd)) return 0;
-        snprintf(def, sizeof def, "+proj=pipeline +step +inv %s +step +proj=unitconvert +xy_in=rad +xy_out=deg", pd);
-        PJ *pj = get_pj(def);
-        if (!pj) return 0;
-        PJ_COORD o = proj_trans(pj, PJ_FWD, proj_coord(xyz[0], xyz[1], 0, 0));
-        lon = o.v[0];
-        lat = o.v[1];
-    }
+    char def[1200] = "+proj=pipeline";
+    if (system_step(def, sizeof def, CSDEF(p), DATUM(p), 0)) return 0;
+    PJ *pj = get_pj(cat(def, sizeof def, " +step +proj=unitconvert +xy_in=rad +xy_out=deg"));
+    if (!pj) return 0;
+    PJ_COORD o = proj_trans(pj, PJ_FWD, proj_coord(xyz[0], xyz[1], 0, 0));
+    double lon = o.v[0], lat = o.v[1];
     return isfinite(lon) && lon >= p->min_ll[0] && lon <= p->max_ll[0] && lat >= p->min_ll[1] && lat <= p->max_ll[1];
 }
 
