@@ -131,7 +131,7 @@ static const struct { int code; const char *key, *name; int n; int prm[6]; int c
     { PRJ_UTM, "UTM", "Universal Transverse Mercator", 2, { 9, 10 }, { cs_CSQ_UTMZON, cs_CSQ_HMISPHR } },
     { PRJ_LM2SP, "LM", "Lambert Conformal Conic, two standard parallels", 6, { 9, 10, 33, 34, 35, 36 },
       { cs_CSQ_STDLAT, cs_CSQ_STDLAT, cs_CSQ_ORGLNG, cs_CSQ_ORGLAT, 0, 0 } },
-    { PRJ_OBLQM, "OBLQM", "Oblique Mercator, centre of projection", 6, { 9, 10, 11, 37, 35, 36 },
+    { PRJ_OBLQM, "OBLQM", "Hotine Oblique Mercator, variant A", 6, { 9, 10, 11, 37, 35, 36 },
       { cs_CSQ_LNG, cs_CSQ_LAT, cs_CSQ_AZMTH, cs_CSQ_SCLRED, 0, 0 } },
 };
 #define NPROJS ((int)(sizeof projs / sizeof projs[0]))
@@ -484,7 +484,7 @@ static int proj_def(const cs_Csdef *c, double a, double b, char *buf, size_t siz
             c->prj_prm[0], c->prj_prm[1], c->org_lng, c->org_lat, x0, y0);
         break;
     case PRJ_OBLQM:
-        cat(buf, size, "+proj=omerc +lonc=%.17g +lat_0=%.17g +alpha=%.17g +k_0=%.17g +x_0=%.17g +y_0=%.17g",
+        cat(buf, size, "+proj=omerc +no_uoff +lonc=%.17g +lat_0=%.17g +alpha=%.17g +k_0=%.17g +x_0=%.17g +y_0=%.17g",
             c->prj_prm[0], c->prj_prm[1], c->prj_prm[2], c->scl_red, x0, y0);
         break;
     default:
@@ -671,7 +671,7 @@ static void lmbrt_setup(cs_Csprm *p)
     p->cent_mer = l->org_lng;
 }
 
-/* Hotine oblique Mercator about the centre of the projection; the grid is rectified by the azimuth. */
+/* Hotine oblique Mercator, variant A: u from the natural origin; the grid is rectified by the azimuth. */
 static void oblqm_setup(cs_Csprm *p)
 {
     cs_Csdef *c = CSDEF(p);
@@ -701,7 +701,6 @@ static void oblqm_setup(cs_Csprm *p)
     o->sin_gam_0 = sin(o->gamma_0);
     o->cos_gam_0 = cos(o->gamma_0);
     o->lng_0 = o->lng_c - asin((F - 1 / F) / 2 * tan(o->gamma_0)) / o->B;
-    o->uc = copysign(fabs(o->A_ovr_B * atan(sqrt(D * D - 1) / cos(alpha))), phic);
     o->sin_az = sin(alpha);
     o->cos_az = cos(alpha);
     p->cent_mer = o->lng_c;
@@ -962,14 +961,14 @@ EXPORT int CSlmbrtF(cs_Lmbrt l, double **xy, const double *ll)
     return put_xy(xy, l.x_off + rho * sin(theta), l.y_off + l.rho0 - rho * cos(theta), "Lambert");
 }
 
-/* Hotine oblique Mercator from the block's constants; ll in radians. */
+/* Hotine oblique Mercator, variant A, from the block's constants; ll in radians. */
 EXPORT int CSoblqmF(cs_Oblqm o, double **xy, const double *ll)
 {
     double Q = o.E / pow(tfun(ll[1], o.ecent), o.B), S = (Q - 1 / Q) / 2, T = (Q + 1 / Q) / 2;
     double dl = o.B * lng_diff(ll[0] - o.lng_0), V = sin(dl);
     double U = (-V * o.cos_gam_0 + S * o.sin_gam_0) / T;
     double v = o.A_ovr_B * log((1 - U) / (1 + U)) / 2;
-    double u = o.A_ovr_B * atan2(S * o.cos_gam_0 + V * o.sin_gam_0, cos(dl)) - o.uc;
+    double u = o.A_ovr_B * atan2(S * o.cos_gam_0 + V * o.sin_gam_0, cos(dl));
     return put_xy(xy, v * o.cos_az + u * o.sin_az + o.x_off, u * o.cos_az - v * o.sin_az + o.y_off, "oblique Mercator");
 }
 

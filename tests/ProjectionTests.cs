@@ -43,15 +43,17 @@ public class ProjectionTests
     }
 
     [Fact]
-    public void ObliqueMercator_FromTheRecordsBlock_EqualsConvert()
+    public void ObliqueMercator_FromTheRecordsBlockAndConvert_GivesEpsg26931()
     {
         cs_Csprm prm = Record("AK83-1");
         CSMapNET.CSoblqmS(prm);
         double[] xy = new double[2];
-        Assert.True(CSMapNET.CSoblqmF(prm.oblqm, ref xy, new[] { -135.0 * Math.PI / 180, 58.0 * Math.PI / 180 }));
-        double[] expected = Converted("LL83", "AK83-1", -135, 58);
-        Assert.Equal(expected[0], xy[0], 4);
-        Assert.Equal(expected[1], xy[1], 4);
+        Assert.True(CSMapNET.CSoblqmF(prm.oblqm, ref xy, new[] { -136.0 * Math.PI / 180, 58.0 * Math.PI / 180 }));
+        Assert.Equal(680736.394, xy[0], 3);
+        Assert.Equal(688825.185, xy[1], 3);
+        double[] converted = Converted("LL83", "AK83-1", -135, 57.5);
+        Assert.Equal(738749.390, converted[0], 3);
+        Assert.Equal(631556.888, converted[1], 3);
     }
 
     [Fact]
@@ -62,7 +64,7 @@ public class ProjectionTests
             (ProjectionCode.cs_PRJCOD_UTM, "UTM", "Universal Transverse Mercator"),
             (ProjectionCode.cs_PRJCOD_TRMER, "TM", "Transverse Mercator"),
             (ProjectionCode.cs_PRJCOD_LM2SP, "LM", "Lambert Conformal Conic, two standard parallels"),
-            (ProjectionCode.cs_PRJCOD_OBLQM, "OBLQM", "Oblique Mercator, centre of projection"),
+            (ProjectionCode.cs_PRJCOD_OBLQM, "OBLQM", "Hotine Oblique Mercator, variant A"),
         };
         foreach (var p in projections)
         {
