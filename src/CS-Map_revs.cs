@@ -874,9 +874,9 @@ public struct cs_Eldef {                /* Ellipsoid definition structure       
 
     /***** descriptive information for export     *****/
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
-    public Char name;                    /* description                                                 */
+    public string name;                  /* description                                                 */
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
-    public Char source;                  /* origin                                                      */
+    public string source;                /* origin                                                      */
 
     /***** flags                                   *****/
     public Int16 protect;
@@ -894,17 +894,17 @@ public struct cs_Eldef {                /* Ellipsoid definition structure       
 public struct cs_Csprm {   /* Coordinate system parameters */
 
     /// <summary>
-    /// Explicit offsets must match the native layout byte for byte; csdef occupies bytes 0 to 823,
-    /// so the datum starts at 824. Resizing any field in cs_Csdef shifts every later offset here.
+    /// Explicit offsets must match the native layout byte for byte; csdef occupies bytes 0 to 831,
+    /// so the datum starts at 832. Resizing any field in cs_Csdef shifts every later offset here.
     /// </summary>
     [FieldOffset(0)]
     public cs_Csdef csdef;
 
     /// <summary>
-    /// cs_Datum spans 824 to 1375, 552 bytes, ending where cent_mer begins at 1376. If its size
-    /// changes, cent_mer and everything after it must move.
+    /// cs_Datum spans 832 to 1371, 540 bytes, ending before cent_mer begins at 1376. If its size
+    /// grows, cent_mer and everything after it must move.
     /// </summary>
-    [FieldOffset(824)]
+    [FieldOffset(832)]
     public cs_Datum datum;
 
     [FieldOffset(1376)]
@@ -944,26 +944,22 @@ public struct cs_Csprm {   /* Coordinate system parameters */
     /* size of pointer = 4 bytes         */
     [FieldOffset(1456)]
     public IntPtr ll2cs;                                            /* long,lat-to-x,y translator                */
-    /// <summary>
-    /// cs2ll shares offset 1456 with ll2cs, so writing either one overwrites the other.
-    /// </summary>
-    [FieldOffset(1456)]
-    public IntPtr cs2ll;                               	        /* x,y-to-long,lat translator                */
     [FieldOffset(1460)]
-    public IntPtr cs_scale;                                    /* Returns local scale factors               */
+    public IntPtr cs2ll;                               	        /* x,y-to-long,lat translator                */
     [FieldOffset(1464)]
-    public IntPtr cs_sclk;                                     /* Returns variation in K scale factor       */
+    public IntPtr cs_scale;                                    /* Returns local scale factors               */
     [FieldOffset(1468)]
-    public IntPtr cs_sclh;                                     /* Returns variation in H scale factor       */
+    public IntPtr cs_sclk;                                     /* Returns variation in K scale factor       */
     [FieldOffset(1472)]
+    public IntPtr cs_sclh;                                     /* Returns variation in H scale factor       */
+    [FieldOffset(1476)]
     public IntPtr cs_cnvrg;                                   /* Returns convergence angle for grid        */
     /// <summary>
-    /// The pointer slots end at 1483 or earlier, and the projection block starts at 1488, so the
-    /// bytes between them are padding the native side expects.
+    /// The eight 4-byte pointer slots end at 1487, where the projection block starts at 1488.
     /// </summary>
-    [FieldOffset(1476)]
-    public IntPtr llchk;
     [FieldOffset(1480)]
+    public IntPtr llchk;
+    [FieldOffset(1484)]
     public IntPtr xychk;
 
 

@@ -94,7 +94,7 @@ typedef struct {
     short one_pnt, uv_ctr, rect_flg, azmIsSkew, quad;
 } cs_Oblqm;
 
-/* csdef at 0 and datum at 824 overlap by 8 bytes: csdef is written first, then the datum */
+/* csdef at 0 (832 bytes), datum at 832 (540 bytes), four bytes of padding before cent_mer */
 typedef struct {
     unsigned char defs[1376];
     double cent_mer, min_ll[2], max_ll[2], min_xy[2], max_xy[2];
@@ -112,7 +112,7 @@ _Static_assert(sizeof(cs_Csgrplst) == 234, "cs_Csgrplst");
 _Static_assert(sizeof(cs_Csprm) == 1810, "cs_Csprm");
 
 #define CSDEF(p) ((cs_Csdef *)(p)->defs)
-#define DATUM(p) ((cs_Datum *)((p)->defs + 824))
+#define DATUM(p) ((cs_Datum *)((p)->defs + 832))
 
 /* ---------------------------------------------------------------- tables */
 static const struct { const char *name, *descr; } groups[] = {

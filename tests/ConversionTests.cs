@@ -144,6 +144,7 @@ public class ConversionTests
         Assert.Equal(cached, CSMapNET.CSbcclu("UTM27-10"));
         cs_Csprm prm = Marshal.PtrToStructure<cs_Csprm>(cached);
         Assert.Equal("UTM27-10", prm.csdef.key_nm);
+        Assert.Equal(0, prm.csdef.auto_geoid);
         Assert.Equal("NAD27", prm.datum.key_nm);
         Assert.Equal("CLRK66", prm.datum.ell_knm);
         Assert.Equal(6378206.4, prm.datum.e_rad);

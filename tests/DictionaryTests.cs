@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace CSMap.Tests;
@@ -98,6 +99,7 @@ public class DictionaryTests
         }
         using (ElDef el = CSMapNET.ElDef("CLRK66"))
             Assert.NotNull(el);
+        Assert.Equal(232, Marshal.SizeOf<cs_Eldef>());
         Assert.True(CSMapNET.CSIsValid("LL84"));
 
         Assert.Null(CSMapNET.CSDef("NOSUCH-CS"));
