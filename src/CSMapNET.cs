@@ -130,9 +130,8 @@ namespace CSMap
                     int numSystems = CSMapExports.SystemCount(groupName);
                     for (int sysIndex = 0; sysIndex < numSystems; sysIndex++)
                     {
-                        // A fixed 50 matches the capacity of sysKeyName and sysDesc.
-                        CSMapExports.SystemNameByIdx(groupName, sysIndex, sysKeyName, 50);
-                        CSMapExports.SystemDescByIdx(groupName, sysIndex, sysDesc, 50);
+                        CSMapExports.SystemNameByIdx(groupName, sysIndex, sysKeyName, sysKeyName.Capacity);
+                        CSMapExports.SystemDescByIdx(groupName, sysIndex, sysDesc, sysDesc.Capacity);
                         systems.Add(new SystemEntry(sysKeyName.ToString(0, sysKeyName.Length), sysDesc.ToString(0, sysDesc.Length)));
                     }
                     // A repeated call replaces each group's entry, so Groups shows the systems
@@ -159,7 +158,7 @@ namespace CSMap
             {
                 // Here a nonzero native result means an entry was found, which is the reverse of
                 // the 0-is-success rule used elsewhere.
-                returnValue = CSMapExports.CS_csGrpEnum(index, groupName, 1000, groupDescr, 1000);
+                returnValue = CSMapExports.CS_csGrpEnum(index, groupName, groupName.Capacity, groupDescr, groupDescr.Capacity);
             }
             groupname = groupName.ToString();
             groupdescription = groupDescr.ToString();
@@ -578,8 +577,7 @@ namespace CSMap
             StringBuilder errMsg = new StringBuilder(1000);
             lock (_csmapLock)
             {
-                // 1000 matches the buffer capacity.
-                CSMapExports.CS_errmsg(errMsg, 1000);
+                CSMapExports.CS_errmsg(errMsg, errMsg.Capacity);
             }
             return errMsg.ToString();
         }
@@ -589,7 +587,7 @@ namespace CSMap
             StringBuilder errMsg = new StringBuilder(1000);
             lock (_csmapLock)
             {
-                CSMapExports.CS_errmsg2(errMsg, 1000);
+                CSMapExports.CS_errmsg2(errMsg, errMsg.Capacity);
             }
             return errMsg.ToString();
         }
