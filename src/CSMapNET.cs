@@ -429,7 +429,7 @@ namespace CSMap
                     {
                         // The message is read so the native error state is fetched; the result
                         // itself is Invalid either way.
-                        string msg = ErrMsg();
+                        ErrMsg();
                         returnValue = CSMapResult.Invalid;
                     }
                     else
@@ -490,13 +490,13 @@ namespace CSMap
                 // The result is checked against the limits of the system it is in: the second
                 // system forward, the first in reverse. The handle is freed afterwards, and CSFree
                 // does nothing with zero.
-                var coor_sys2_handle = CSLoc(bForward ? szHorzSys2 : szHorzSys1);
+                var resultSysHandle = CSLoc(bForward ? szHorzSys2 : szHorzSys1);
 
-                if (coor_sys2_handle != IntPtr.Zero)
-                    if (!CheckCoordSysLimits(coor_sys2_handle, XYZ))
+                if (resultSysHandle != IntPtr.Zero)
+                    if (!CheckCoordSysLimits(resultSysHandle, XYZ))
                         returnValue = CSMapResult.Warn;
 
-                CSFree(coor_sys2_handle);
+                CSFree(resultSysHandle);
             }
 
             return returnValue;
