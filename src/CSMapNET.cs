@@ -1009,14 +1009,14 @@ namespace CSMap
         /// <summary>
         /// Lambert conformal conic, forward.
         /// </summary>
-        /// <param name="oblqm">structure</param>
+        /// <param name="lmbrt">structure</param>
         /// <param name="xy">returning values</param>
         /// <param name="ll">ll coordinate</param>
-        public static bool CSlmbrtF(cs_Lmbrt oblqm, ref double[] xy, double[] ll)
+        public static bool CSlmbrtF(cs_Lmbrt lmbrt, ref double[] xy, double[] ll)
         {
             lock (_csmapLock)
             {
-                return (0 == CSMapExports.CSlmbrtF(oblqm, ref xy, ll));
+                return (0 == CSMapExports.CSlmbrtF(lmbrt, ref xy, ll));
             }
         }
         #endregion
